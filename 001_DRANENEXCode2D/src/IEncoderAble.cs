@@ -1,0 +1,17 @@
+namespace DRANENEX.Code2D
+{
+    public interface IEncoderAble
+    {
+        bool Success
+        {
+            get;
+        }
+
+        string ErrorMsg
+        {
+            get;
+        }
+
+        string Data();
+    }
+}

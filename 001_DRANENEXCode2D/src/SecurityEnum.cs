@@ -1,0 +1,8 @@
+namespace DRANENEX.Code2D
+{
+    public enum SecurityEnum
+    {
+        NoneEncrypt = 0,
+        AllEncrypt = 1,
+    }
+}
