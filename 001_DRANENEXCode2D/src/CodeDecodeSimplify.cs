@@ -206,7 +206,7 @@ namespace DRANENEX.Code2D
         }
         public void ParameterDecode()
         {
-            DecodeContent(data);    
+            success = DecodeContent(data);
         }
     }
 }
