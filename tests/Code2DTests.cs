@@ -10,7 +10,7 @@ namespace DRANENEX.Tests
     {
         private const string Digit = "12345678901";
 
-        private static string Encode(string versionNo, string customerId, string domain = null)
+        private static IEncoderAble NewEncoder(string versionNo, string customerId, string domain = null)
         {
             Navigate navigate = Navigate.DefaultNavigate();
             navigate.VersionNo = versionNo;
@@ -18,7 +18,12 @@ namespace DRANENEX.Tests
             {
                 navigate.Domain = domain;
             }
-            IEncoderAble encoder = CodeManager.CreateEncoder(navigate, new EncodeEntity { Digit = Digit, CustomerId = customerId });
+            return CodeManager.CreateEncoder(navigate, new EncodeEntity { Digit = Digit, CustomerId = customerId });
+        }
+
+        private static string Encode(string versionNo, string customerId, string domain = null)
+        {
+            IEncoderAble encoder = NewEncoder(versionNo, customerId, domain);
             string url = encoder.Data();
             Assert.True(encoder.Success, encoder.ErrorMsg);
             return url;
@@ -37,6 +42,11 @@ namespace DRANENEX.Tests
             string head = "http://www.example.com/?6" + digit;
             byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(head));
             return head + BitConverter.ToString(hash).Replace("-", "").ToLower().Substring(26);
+        }
+
+        private static string ChangeLastCharacter(string url)
+        {
+            return url.Substring(0, url.Length - 1) + (url.EndsWith("0") ? "1" : "0");
         }
 
         [Fact]
@@ -80,7 +90,7 @@ namespace DRANENEX.Tests
         public void StandardRuleRejectsChangedCheckPart()
         {
             string url = Encode(string.Empty, "1234");
-            string changed = url.Substring(0, url.Length - 1) + (url.EndsWith("0") ? "1" : "0");
+            string changed = ChangeLastCharacter(url);
 
             IDecoderAble decoder = CodeManager.CreateGetDecoder(changed);
 
@@ -139,9 +149,7 @@ namespace DRANENEX.Tests
         [InlineData("2", "12345", "客户编号错误：此版本的客户编号必须为6位！")]
         public void SimplifiedVersionsRejectCustomerIdLength(string versionNo, string customerId, string message)
         {
-            Navigate navigate = Navigate.DefaultNavigate();
-            navigate.VersionNo = versionNo;
-            IEncoderAble encoder = CodeManager.CreateEncoder(navigate, new EncodeEntity { Digit = Digit, CustomerId = customerId });
+            IEncoderAble encoder = NewEncoder(versionNo, customerId);
             encoder.Data();
 
             Assert.False(encoder.Success);
@@ -152,7 +160,7 @@ namespace DRANENEX.Tests
         public void VersionSixUrlDecodesAndChecksItsHash()
         {
             string url = VersionSixUrl("12345678");
-            string changed = url.Substring(0, url.Length - 1) + (url.EndsWith("0") ? "1" : "0");
+            string changed = ChangeLastCharacter(url);
 
             IDecoderAble decoder = CodeManager.CreateGetDecoder(url);
             IDecoderAble changedDecoder = CodeManager.CreateGetDecoder(changed);

@@ -30,7 +30,7 @@ namespace DRANENEX.Stubs
         }
 
         /// <summary>
-        /// How many requests it has answered.
+        /// How many requests it has taken; each is counted before it is answered.
         /// </summary>
         public int RequestCount
         {
