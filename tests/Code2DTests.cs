@@ -147,6 +147,7 @@ namespace DRANENEX.Tests
         [Theory]
         [InlineData("1", "123456", "客户编号错误：此版本的客户编号不能超过5位！")]
         [InlineData("2", "12345", "客户编号错误：此版本的客户编号必须为6位！")]
+        [InlineData("2", "12", "客户编号错误：此版本的客户编号必须为6位！")]
         public void SimplifiedVersionsRejectCustomerIdLength(string versionNo, string customerId, string message)
         {
             IEncoderAble encoder = NewEncoder(versionNo, customerId);
@@ -154,6 +155,18 @@ namespace DRANENEX.Tests
 
             Assert.False(encoder.Success);
             Assert.Equal(message, encoder.ErrorMsg);
+        }
+
+        [Fact]
+        public void SimplifiedEncodersTakeSetValue()
+        {
+            CodeEncoderSimplify versionOne = (CodeEncoderSimplify)NewEncoder("1", "1234");
+            CodeEncoderVerTwo versionTwo = (CodeEncoderVerTwo)NewEncoder("2", "123456");
+            versionOne.SetValue("9", "b2026");
+            versionTwo.SetValue("9", "b2026");
+
+            AssertDecoded(CodeManager.CreateGetDecoder(versionOne.Data()), Digit, "1234");
+            AssertDecoded(CodeManager.CreateGetDecoder(versionTwo.Data()), Digit, "123456");
         }
 
         [Fact]
@@ -198,12 +211,18 @@ namespace DRANENEX.Tests
 
             IDecoderAble notACode = CodeManager.CreateDecoderByParameter("abc");
             IDecoderAble wrongSecurity = CodeManager.CreateDecoderByParameter(parameter);
+            IDecoderAble versionOne = CodeManager.CreateGetDecoder(code);
+            IDecoderAble versionTwo = CodeManager.CreateGetDecoder(Encode("2", "123456"));
+            versionOne.ParameterDecode();
+            versionTwo.ParameterDecode();
 
             Assert.False(notACode.Success);
             Assert.Equal("url路径不正确！", notACode.ErrorMsg);
             Assert.False(wrongSecurity.Success);
             Assert.False(wrongSecurity.IsChecknum);
             Assert.Equal("校验失败，url非法！", wrongSecurity.ErrorMsg);
+            Assert.False(versionOne.Success);
+            Assert.False(versionTwo.Success);
             Assert.Null(CodeManager.CreateGetDecoder(""));
         }
 
@@ -214,6 +233,7 @@ namespace DRANENEX.Tests
 
             Assert.Equal("http", UrlHelper.GetProtocol(url));
             Assert.Equal("www.example.com", UrlHelper.GetHostName(url));
+            Assert.Equal("www.example.com", UrlHelper.GetHostName("http://www.example.com:8080/?1abc"));
             Assert.Equal("8080", UrlHelper.GetPort(url));
             Assert.Equal("p?q=1", UrlHelper.GetPath(url));
             Assert.Equal("?q=1", UrlHelper.GetPathContent(url, "?"));

@@ -216,7 +216,7 @@ namespace DRANENEX.Code2D
         }
         public void ParameterDecode()
         {
-            DecodeContent(data);
+            success = DecodeContent(data);
         }
     }
 }

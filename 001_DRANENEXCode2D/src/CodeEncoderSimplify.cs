@@ -16,7 +16,7 @@ namespace DRANENEX.Code2D
         private Navigate navigate = null;
         private Header header = null;
         private EncodeEntity contentEntity = null;
-        private Content content = null;
+        private Content content = new Content();
 
         internal CodeEncoderSimplify(Navigate navigate, Header header, EncodeEntity entity)
         {

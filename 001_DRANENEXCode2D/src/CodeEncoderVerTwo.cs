@@ -16,7 +16,7 @@ namespace DRANENEX.Code2D
         private Navigate navigate = null;
         private Header header = null;
         private EncodeEntity contentEntity = null;
-        private Content content = null;
+        private Content content = new Content();
 
         internal CodeEncoderVerTwo(Navigate navigate, Header header, EncodeEntity entity)
         {
@@ -76,10 +76,11 @@ namespace DRANENEX.Code2D
 
             String cs = ContentEntity.CustomerId;
 
-            string psn = cs.Substring(2, 2);
+            string psn = string.Empty;
 
             if (cs.Length == 6)
             {
+                psn = cs.Substring(2, 2);
                 cs = cs.Substring(0, 2) + cs.Substring(4, 2);
 
             }

@@ -43,7 +43,7 @@ namespace DRANENEX.Code2D
             {
                 var protocol = GetProtocol(url);
                 var port = GetPort(url);
-                return url.Substring(0, domainIndex).Replace(protocol + "://", "");
+                return url.Substring(0, domainIndex).Replace(protocol + "://", "").Split(':')[0];
             }
             Regex re = new Regex(hostname);
             Match m = re.Match(url);
@@ -95,6 +95,10 @@ namespace DRANENEX.Code2D
         public static string GetPathContent(string url, string splitCode)
         {
             int index = url.IndexOf(splitCode, StringComparison.Ordinal);
+            if (index < 0)
+            {
+                return string.Empty;
+            }
             return url.Substring(index + splitCode.Length - 1);
         }
     }

@@ -31,14 +31,13 @@ namespace DRANENEX.Valsalin.OAuth.ClientSdk
                     if (response.issuccess)
                     {
                         string token = response.access_token;
-                        // Message is set here only on success; a failed response leaves it unset.
-                        _message = response.error_description;
                         if (!string.IsNullOrEmpty(token))
                         {
                             //设置缓存有效时间7小时，token过期时间7小时
                             LocalCacheManager.SetCache(accessKey + accessSecret, token, DateTime.UtcNow.AddHours(7), new TimeSpan(7, 0, 0));
                         }
                     }
+                    _message = response.error_description;
 
                 }
                 #endregion
